@@ -1,0 +1,102 @@
+using System;
+using System.Configuration;
+using System.Diagnostics;
+using System.ServiceModel;
+using System.ServiceModel.Configuration;
+using System.ServiceProcess;
+
+namespace SabreToothWS
+{
+	internal class STService : ServiceBase
+	{
+		protected ServiceHost host;
+
+		public STService()
+		{
+			InitializeComponent();
+		}
+
+		~STService()
+		{
+			HostDispose();
+		}
+
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing)
+			{
+				HostDispose();
+			}
+			base.Dispose(disposing);
+		}
+
+		protected override void OnStart(string[] args)
+		{
+			// A repeated start returns here, so no second host is created.
+			if (host != null)
+			{
+				return;
+			}
+			var serviceToBeHosted = typeof(Licenser);
+			string address = ConfigurationManager.AppSettings["HTTPBaseAddress"];
+			var baseAddress = new Uri(address);
+			var baseAddresses = new[] { baseAddress };
+
+			try
+			{
+				host = new ServiceHost(serviceToBeHosted, baseAddresses);
+
+				EventLog.WriteEntry("Opening the SabreTooth WS Host", EventLogEntryType.Information);
+				// BeginOpen lets OnStart return before the host is listening; FinishedOpening logs
+				// success or failure later.
+				host.BeginOpen(FinishedOpening, null);
+
+				EventLog.WriteEntry("The SabreTooth service OnStart is complete. Service not yet available.", EventLogEntryType.Information);
+			}
+			catch (Exception e)
+			{
+				EventLog.WriteEntry(e.ToString(), EventLogEntryType.Error);
+			}
+		}
+
+		public void FinishedOpening(IAsyncResult result)
+		{
+			try
+			{
+				// OnStop may have closed and cleared the host before opening completes.
+				if (host != null)
+				{
+					host.EndOpen(result);
+					EventLog.WriteEntry("The SabreTooth web service is available now",
+					                    EventLogEntryType.Information);
+				}
+			}
+			catch (Exception e)
+			{
+				EventLog.WriteEntry("The SabreTooth web service failed to initialize :" + e.Message,
+				                    EventLogEntryType.Error);
+			}
+		}
+
+		protected override void OnStop()
+		{
+			HostDispose();
+		}
+
+		protected void InitializeComponent()
+		{
+			ServiceName = "SabreToothWS";
+		}
+
+		protected void HostDispose()
+		{
+			if (host != null)
+			{
+				host.Close();
+				// Clearing the field makes later calls from OnStop, Dispose or the finalizer do
+				// nothing.
+				host = null;
+			}
+		}
+	}
+}
