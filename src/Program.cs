@@ -22,7 +22,7 @@ namespace SabreToothWS
 			{
 				// Failures from ServiceBase.Run are written to the event log instead of escaping
 				// Main.
-				new EventLog().WriteEntry(e.ToString(), EventLogEntryType.Error);
+				EventLog.WriteEntry("SabreToothWS", e.ToString(), EventLogEntryType.Error);
 			}
 		}
 	}

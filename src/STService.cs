@@ -92,7 +92,15 @@ namespace SabreToothWS
 		{
 			if (host != null)
 			{
-				host.Close();
+				// Close throws on a faulted host, as after a failed open, so that one is aborted instead.
+				if (host.State == CommunicationState.Faulted)
+				{
+					host.Abort();
+				}
+				else
+				{
+					host.Close();
+				}
 				// Clearing the field makes later calls from OnStop, Dispose or the finalizer do
 				// nothing.
 				host = null;
