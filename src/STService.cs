@@ -92,7 +92,8 @@ namespace SabreToothWS
 		{
 			if (host != null)
 			{
-				// Close throws on a faulted host, as after a failed open, so that one is aborted instead.
+				// Close throws on a faulted host, as after a failed open, so that one is aborted
+				// instead.
 				if (host.State == CommunicationState.Faulted)
 				{
 					host.Abort();
