@@ -37,14 +37,11 @@ namespace SabreToothWS
 			{
 				return;
 			}
-			var serviceToBeHosted = typeof(Licenser);
-			string address = ConfigurationManager.AppSettings["HTTPBaseAddress"];
-			var baseAddress = new Uri(address);
-			var baseAddresses = new[] { baseAddress };
+			var baseAddress = new Uri(ConfigurationManager.AppSettings["HTTPBaseAddress"]);
 
 			try
 			{
-				host = new ServiceHost(serviceToBeHosted, baseAddresses);
+				host = new ServiceHost(typeof(Licenser), baseAddress);
 
 				EventLog.WriteEntry("Opening the SabreTooth WS Host", EventLogEntryType.Information);
 				// BeginOpen lets OnStart return before the host is listening; FinishedOpening logs
